@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace CodeStash.Common.DTOS
+{
+    [DataContract]
+    public class JSONCodeSnippetAddSingleResult : JSONResultBase
+    {
+        [DataMember]
+        public JSONCodeSnippet CodeSnippet { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace CodeStash.Common.Enums
+{
+    public enum SearchType
+    {
+        Text,
+        Tag,
+        Language
+    }
+}

@@ -405,7 +405,8 @@ namespace CodeStash.Controllers
                     {
                         DeleteSingleSnippetAndAllTags(snippetId, codeTagRepository, codeSnippetRepository);
                     }
-                    groupingRepository.Remove(groupingRepository.FindBy(x => x.GroupId == groupId).First());
+                    if (groupId > 0)
+                        groupingRepository.Remove(groupingRepository.FindBy(x => x.GroupId == groupId).First());
                     loggerService.Info(string.Format("Codesnippet : Deleting snippetId : {0}", snippetId));
                 }
                 unitOfWork.Commit();

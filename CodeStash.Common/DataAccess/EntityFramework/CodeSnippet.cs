@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace CodeStash.Common.DataAccess.EntityFramework
 {
@@ -49,5 +50,6 @@ namespace CodeStash.Common.DataAccess.EntityFramework
         public virtual Grouping Grouping { get; set; }
         public virtual Language Language { get; set; }
         public virtual Visibility Visibility1 { get; set; }
+        public virtual ICollection<CodeTag> CodeTags { get; set; }
     }
 }

@@ -45,7 +45,7 @@ namespace CodeStash.Common.DataAccess.EntityFramework
             modelBuilder.Entity<Visibility>().ToTable("Visibility");
             modelBuilder.Entity<CodeCategory>().ToTable("CodeCategory");
             modelBuilder.Entity<Grouping>().ToTable("Grouping").HasKey(x => x.GroupId);
-            modelBuilder.Entity<CodeTag>().ToTable("CodeTag").HasOne<CodeSnippet>().WithMany().HasForeignKey(x => x.MatchingSnippetId);
+            modelBuilder.Entity<CodeTag>().ToTable("CodeTag").HasOne<CodeSnippet>().WithMany(x => x.CodeTags).HasForeignKey(x => x.MatchingSnippetId);
             modelBuilder.Entity<CreatedTeam>().ToTable("CreatedTeam");
             modelBuilder.Entity<OwnedTeam>().ToTable("OwnedTeam").HasKey(x => x.TeamId);
 

@@ -1,0 +1,8 @@
+namespace CodeStash.Models.Snippet
+{
+    public enum DisplayMode
+    {
+        Browse,
+        NoSnippetsInCategory
+    }
+}

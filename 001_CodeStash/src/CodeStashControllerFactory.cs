@@ -18,10 +18,11 @@ namespace CodeStash
 
         protected override IController GetControllerInstance(RequestContext requestContext, Type controllerType)
         {
+            var unitOfWork = new CodeStashEntities("name=CodeStashEntities");
+            requestContext.HttpContext.Items[UnitOfWorkKey] = unitOfWork;
+
             if (controllerType == typeof(CodeSnippetController))
             {
-                var unitOfWork = new CodeStashEntities("name=CodeStashEntities");
-                requestContext.HttpContext.Items[UnitOfWorkKey] = unitOfWork;
                 return new CodeSnippetController(new LoggerService(),
                                                  new MembershipService(),
                                                  new TagCloudService(unitOfWork, new Repository<CodeTag>()),
@@ -32,6 +33,20 @@ namespace CodeStash
                                                  new Repository<CodeSnippet>(),
                                                  new Repository<CodeTag>(),
                                                  unitOfWork);
+            }
+
+            if (controllerType == typeof(RestController))
+            {
+                return new RestController(new LoggerService(),
+                                          new MembershipService(),
+                                          new Repository<Language>(),
+                                          new Repository<Visibility>(),
+                                          new Repository<CodeCategory>(),
+                                          new Repository<Grouping>(),
+                                          new Repository<CodeSnippet>(),
+                                          new Repository<CodeTag>(),
+                                          new Repository<CreatedTeam>(),
+                                          unitOfWork);
             }
 
             return base.GetControllerInstance(requestContext, controllerType);

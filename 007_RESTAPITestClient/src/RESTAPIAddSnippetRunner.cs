@@ -42,7 +42,7 @@ namespace RESTAPI_Test_Client
                                                                "A test codeSnippet using existing Category",
                                                                null,
                                                                "",
-                                                               CodeSnippetVisibility.KeepSecret, 
+                                                               CodeSnippetVisibility.Personal, 
                                                                0, 
                                                                0, 
                                                                0);
@@ -63,7 +63,7 @@ namespace RESTAPI_Test_Client
                                                                "A test codeSnippet using existing Category",
                                                                null,
                                                                "",
-                                                               CodeSnippetVisibility.KeepSecret, 
+                                                               CodeSnippetVisibility.Personal, 
                                                                0, 
                                                                0, 
                                                                0);
@@ -85,7 +85,7 @@ namespace RESTAPI_Test_Client
                                                                "A test codeSnippet using existing Category",
                                                                null,
                                                                "group_" + Guid.NewGuid().ToString(),
-                                                               CodeSnippetVisibility.KeepSecret, 
+                                                               CodeSnippetVisibility.Personal, 
                                                                0, 
                                                                0, 
                                                                0);
@@ -106,7 +106,7 @@ namespace RESTAPI_Test_Client
                                                                "A test codeSnippet using existing Category",
                                                                null,
                                                                "",
-                                                               CodeSnippetVisibility.KeepSecret, 
+                                                               CodeSnippetVisibility.Personal, 
                                                                0, 
                                                                0, 
                                                                0);
@@ -127,7 +127,7 @@ namespace RESTAPI_Test_Client
                                                                "A test codeSnippet using existing Category",
                                                                null,
                                                                "",
-                                                               CodeSnippetVisibility.KeepSecret, 
+                                                               CodeSnippetVisibility.Personal, 
                                                                0, 
                                                                0, 
                                                                0);

@@ -23,24 +23,24 @@ namespace RESTAPI_Test_Client
 
         private void SearchByTag()
         {
-            SearchType searchType = SearchType.ByTag;
+            SearchType searchType = SearchType.Tag;
             // Tag searches take their terms from the tags array, yet this string must still be
             // non-empty for the request to be accepted.
             string search = "Unused_By_This_Search_But_Can_NOT_Be_Empty";
             int pageNo = 1;
             int pageSize = 10;
-            CodeSnippetVisibility visibility = CodeSnippetVisibility.VisibileToAll;
+            CodeSnippetVisibility visibility = CodeSnippetVisibility.SharedCommunity;
             string[] tags = { "SomeTag" };
 
             DoSearch(searchType, search, pageNo, pageSize, visibility, tags, "SearchByTag");
         }
         private void SearchByKeyWord()
         {
-            SearchType searchType = SearchType.ByKeyWord;
+            SearchType searchType = SearchType.Text;
             string search = "test";
             int pageNo = 1;
             int pageSize = 10;
-            CodeSnippetVisibility visibility = CodeSnippetVisibility.VisibileToAll;
+            CodeSnippetVisibility visibility = CodeSnippetVisibility.SharedCommunity;
             // Non-tag searches pass an array holding one empty string instead of an empty array.
             string[] tags = { "" };
 
@@ -48,11 +48,11 @@ namespace RESTAPI_Test_Client
         }
         private void SearchByLanguage()
         {
-            SearchType searchType = SearchType.ByLanguage;
+            SearchType searchType = SearchType.Language;
             string search = "c#";
             int pageNo = 1;
             int pageSize = 10;
-            CodeSnippetVisibility visibility = CodeSnippetVisibility.VisibileToAll;
+            CodeSnippetVisibility visibility = CodeSnippetVisibility.SharedCommunity;
             string[] tags = { "" };
 
             DoSearch(searchType, search, pageNo, pageSize, visibility, tags, "SearchByLanguage");

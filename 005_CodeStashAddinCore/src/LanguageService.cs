@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 
 using CodeStash.Common.DTOS;
 using CodeStash.Addin.Core.Interfaces;
-using CodeStash.Common.Utilities;
 
 namespace CodeStash.Addin.Core
 {

@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using CodeStash.Common.DTOS;
-using CodeStash.Common.Extensions;
 
 namespace CodeStash.Addin.Core
 {

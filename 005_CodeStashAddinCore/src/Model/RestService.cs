@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using CodeStash.Addin.Core.Interfaces;
 using CodeStash.Common.DTOS;
 using CodeStash.Common.Enums;
-using CodeStash.Common.Utilities;
 
 namespace CodeStash.Addin.Core.Model
 {

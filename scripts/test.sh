@@ -4,6 +4,11 @@
 set -e
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
+# The options page's tests make Windows Forms controls, which need an X display.
+if [ -z "$DISPLAY" ]; then
+    export DISPLAY=:99
+    pgrep -x Xvfb >/dev/null || (Xvfb :99 -screen 0 800x600x24 >/dev/null 2>&1 &)
+fi
 ./scripts/setup-db.sh
 dotnet build CodeStash.slnx
 trap './scripts/site.sh stop' EXIT

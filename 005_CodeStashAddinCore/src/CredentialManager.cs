@@ -1,16 +1,16 @@
 using System;
 using System.IO;
-using System.IO.IsolatedStorage;
 using System.Xml.Serialization;
 
 namespace CodeStash.Addin.Core
 {
     /// <summary>
-    /// Keeps the user's sign-in details for the site in the user's own isolated storage.
+    /// Keeps the user's sign-in details for the site in the user's own application data folder.
     /// </summary>
     public static class CredentialManager
     {
-        private const string FileName = "CodeStashLoginDetails.xml";
+        private static readonly string FileName = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CodeStash", "LoginDetails.xml");
 
         /// <summary>
         /// Refuses details without an e-mail address (ArgumentNullException), or without both a
@@ -24,8 +24,8 @@ namespace CodeStash.Addin.Core
             if (!loginDetails.IsValid)
                 throw new ArgumentException("You must specify the password or the token.");
 
-            using (var storage = IsolatedStorageFile.GetUserStoreForAssembly())
-            using (var stream = new IsolatedStorageFileStream(FileName, FileMode.Create, storage))
+            Directory.CreateDirectory(Path.GetDirectoryName(FileName));
+            using (var stream = File.Create(FileName))
             {
                 new XmlSerializer(typeof(LoginDetails)).Serialize(stream, loginDetails);
             }
@@ -36,15 +36,12 @@ namespace CodeStash.Addin.Core
         /// </summary>
         public static LoginDetails Load()
         {
-            using (var storage = IsolatedStorageFile.GetUserStoreForAssembly())
-            {
-                if (!storage.FileExists(FileName))
-                    return new LoginDetails();
+            if (!File.Exists(FileName))
+                return new LoginDetails();
 
-                using (var stream = new IsolatedStorageFileStream(FileName, FileMode.Open, storage))
-                {
-                    return (LoginDetails)new XmlSerializer(typeof(LoginDetails)).Deserialize(stream);
-                }
+            using (var stream = File.OpenRead(FileName))
+            {
+                return (LoginDetails)new XmlSerializer(typeof(LoginDetails)).Deserialize(stream);
             }
         }
     }

@@ -39,9 +39,9 @@ namespace CodeStash.Addin
         /// </summary>
         protected override void ValidateOverride()
         {
-            if (vm.SelectedSearchType == SearchType.KEYWORD) ValidateKeyWord();
-            if (vm.SelectedSearchType == SearchType.LANGUAGE) ValidateLanguage();
-            if (vm.SelectedSearchType == SearchType.TAGS) ValidateTags();
+            if (vm.SelectedSearchType == SearchType.Text) ValidateKeyWord();
+            if (vm.SelectedSearchType == SearchType.Language) ValidateLanguage();
+            if (vm.SelectedSearchType == SearchType.Tag) ValidateTags();
             if (vm.SelectedVisibility == CodeSnippetVisibility.UNSPECIFIED) ValidationFailure("SelectedVisibility", "You need to select a Visibility filter");
 
         }

@@ -1,8 +1,7 @@
-using System.ComponentModel.Composition;
-using Cinch;
+using CodeStash.Addin.MEF;
 using Microsoft.VisualStudio.PlatformUI;
 
-namespace Microsoft.CodeStash_Addin
+namespace CodeStash.Addin.Views
 {
     /// <summary>
     /// Interaction logic for AddSnippetView.xaml
@@ -15,6 +14,8 @@ namespace Microsoft.CodeStash_Addin
         public AddSnippetView()
         {
             InitializeComponent();
+            // Binds this dialog to the view model registered as "AddSnippetViewModel".
+            AddinViewModelLocator.SetViewModelName(this, "AddSnippetViewModel");
         }
     }
 }

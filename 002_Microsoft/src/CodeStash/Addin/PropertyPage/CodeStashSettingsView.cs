@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using CodeStash.Addin.Core;
 
-namespace Microsoft.CodeStash_Addin.PropertyPage
+namespace CodeStash.Addin.PropertyPage
 {
     /// <summary>
     /// WinForms editor hosted by the options page. It edits the email plus either a token or a

@@ -1,6 +1,6 @@
 using System;
 
-namespace Microsoft.CodeStash_Addin
+namespace CodeStash.Addin.Constants
 {
     static class GuidList
     {
@@ -16,5 +16,9 @@ namespace Microsoft.CodeStash_Addin
         /// </summary>
         public static readonly Guid guidCodeStash_AddinCmdSet = new Guid("4f6378f6-4249-474b-bd22-d5ecf4996156");
         public static readonly Guid guidCodeStash_ViewSnippet = new Guid("F6E453D1-0B1E-40ED-8B09-0E612FD0FE1E");
+        /// <summary>
+        /// The command set of the package's menu commands (Save, Search, Go to web site).
+        /// </summary>
+        public static readonly Guid CodeStashGrouping = guidCodeStash_AddinCmdSet;
     };
 }

@@ -216,10 +216,10 @@ namespace CodeStash.Controllers
 
         private JSONCodeSnippet ToJson(CodeSnippet snippet)
         {
-            var language = languageRepository.FindBy(x => x.LanguageId == snippet.LanguageId).Single();
-            var category = categoryRepository.FindBy(x => x.CodeCategoryId == snippet.CodeCategoryId).Single();
-            var grouping = snippet.GroupId.HasValue ? groupingRepository.FindBy(x => x.GroupId == snippet.GroupId.Value).Single() : null;
-            var tags = codeTagRepository.FindBy(x => x.MatchingSnippetId == snippet.CodeSnippetId).Select(x => x.Description);
+            var language = languageRepository.FindByExp(x => x.LanguageId == snippet.LanguageId).Single();
+            var category = categoryRepository.FindByExp(x => x.CodeCategoryId == snippet.CodeCategoryId).Single();
+            var grouping = snippet.GroupId.HasValue ? groupingRepository.FindByExp(x => x.GroupId == snippet.GroupId.Value).Single() : null;
+            var tags = codeTagRepository.FindByExp(x => x.MatchingSnippetId == snippet.CodeSnippetId).Select(x => x.Description);
             return new JSONCodeSnippet(snippet.ActualCode, snippet.CodeCategoryId, category.CodeCategoryName, snippet.LanguageId, language.Language1,
                                        string.Join(";", tags), snippet.Description, snippet.Title, snippet.GroupId,
                                        grouping != null ? grouping.Description : null, (CodeSnippetVisibility)snippet.Visibility,

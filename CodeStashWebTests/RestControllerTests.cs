@@ -33,7 +33,7 @@ namespace CodeStash.WebTests
         {
             var result = Post<JSONLanguagesResult>("GetAllLanguages", new JSONCredentialInput("", Email, "wrong"));
             Assert.IsNotNull(result.ErrorMessage);
-            Assert.IsNull(result.Languages);
+            Assert.IsEmpty(result.Languages);
         }
 
         [Test]
@@ -58,7 +58,7 @@ namespace CodeStash.WebTests
             Assert.AreEqual("x<y;" + unique, added.CodeSnippet.ActualCode);
             Assert.AreEqual("a" + unique + ";b" + unique, added.CodeSnippet.Tags);
 
-            var found = Post<JSONPagesSearchResultCodeSnippet>("Search", new JSONSearchInput("", Email, Password, SearchType.Text, unique, 1, 10,
+            var found = Post<JSONPagesSearchResultCodeSnippet>("Search", new JSONSearchInput("", Email, Password, SearchType.Text, "x<y;" + unique, 1, 10,
                                                                                              CodeSnippetVisibility.Personal, new string[0], false, 0));
             Assert.AreEqual(1, found.TotalAmountOfSnippetsThatMatchedSearch);
             Assert.AreEqual(added.CodeSnippet.CodeSnippetId, found.PagedMatchedSnippets.Single().CodeSnippetId);

@@ -63,7 +63,7 @@ namespace CodeStash.Addin_UnitTests
 
             var result = new RestService().RetrieveLanguages();
             Assert.IsNotNull(result.ErrorMessage);
-            Assert.IsNull(result.Languages);
+            Assert.AreEqual(0, result.Languages.Count);
         }
 
         [TestMethod]

@@ -6,6 +6,14 @@ namespace CodeStash.Common.DTOS
     [DataContract]
     public class JSONLanguagesResult : JSONResultBase
     {
+        /// <summary>
+        /// An error answer carries an empty list, which the clients read as the error.
+        /// </summary>
+        public JSONLanguagesResult()
+        {
+            Languages = new List<JSONLanguage>();
+        }
+
         [DataMember]
         public List<JSONLanguage> Languages { get; set; }
     }

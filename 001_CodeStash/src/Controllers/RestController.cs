@@ -22,7 +22,9 @@ namespace CodeStash.Controllers
     /// The REST API of the add-in and the REST client: each action takes the JSON of its input in
     /// the form field "input", signs the caller in with the credentials it holds, and answers JSON
     /// that carries ErrorMessage instead of data when the sign-in, the input or the work fails.
+    /// Request validation is off for every action: the JSON may hold code, or a password, with '<' in it.
     /// </summary>
+    [ValidateInput(false)]
     public class RestController : Controller
     {
         private readonly ILoggerService loggerService;
@@ -80,7 +82,6 @@ namespace CodeStash.Controllers
         }
 
         [HttpPost]
-        [ValidateInput(false)]
         public ActionResult AddSnippet(string input)
         {
             return Answer<JSONAddSnippetInput, JSONCodeSnippetAddSingleResult>(input, (addInput, user, result) =>

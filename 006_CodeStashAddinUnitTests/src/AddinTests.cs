@@ -1,5 +1,9 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
+using CodeStash.Addin;
 using CodeStash.Addin.Core;
 using CodeStash.Addin.Helpers;
 using CodeStash.Addin.PropertyPage;
@@ -51,6 +55,23 @@ namespace CodeStash.Addin_UnitTests
             Assert.AreEqual("test.user@mail.example", saved.EmailAddress);
             Assert.AreEqual("TEST_USER_TOKEN", saved.Token);
             Assert.AreEqual("", saved.Password);
+        }
+
+        [TestMethod]
+        public void The_command_table_names_the_package_and_the_commands_it_adds()
+        {
+            var vsct = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../002_Microsoft/src/CodeStash/Addin/CodeStash_Addin.vsct"));
+            Func<string, XElement> symbol = name => vsct.Descendants().Single(x => (string)x.Attribute("name") == name);
+            Func<string, object> constant = name => typeof(CodeStash_AddinPackage).Assembly.GetType("CodeStash.Addin." + name.Split(':')[0])
+                                                                                             .GetField(name.Split(':')[1]).GetValue(null);
+
+            Assert.AreEqual(typeof(CodeStash_AddinPackage).GUID, Guid.Parse((string)symbol("guidCodeStash_AddinPkg").Attribute("value")));
+            Assert.AreEqual(constant("Constants.GuidList:guidCodeStash_AddinCmdSet"), Guid.Parse((string)symbol("guidCodeStash_AddinCmdSet").Attribute("value")));
+            foreach (var id in new[] { "SaveSnippetId", "InsertSnippetId", "GotoWebsiteId" })
+            {
+                Assert.AreEqual(constant("PkgCmdIDList:" + id), Convert.ToInt32((string)symbol(id).Attribute("value"), 16), id);
+                Assert.AreEqual(1, vsct.Descendants().Count(x => x.Name.LocalName == "Button" && (string)x.Attribute("id") == id), id);
+            }
         }
 
         private static T Find<T>(Control view, string name) where T : Control

@@ -62,14 +62,13 @@ namespace CodeStash.Addin_UnitTests
         {
             var vsct = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../002_Microsoft/src/CodeStash/Addin/CodeStash_Addin.vsct"));
             Func<string, XElement> symbol = name => vsct.Descendants().Single(x => (string)x.Attribute("name") == name);
-            Func<string, object> constant = name => typeof(CodeStash_AddinPackage).Assembly.GetType("CodeStash.Addin." + name.Split(':')[0])
-                                                                                             .GetField(name.Split(':')[1]).GetValue(null);
+            Func<string, string, object> constant = (type, field) => typeof(CodeStash_AddinPackage).Assembly.GetType("CodeStash.Addin." + type).GetField(field).GetValue(null);
 
             Assert.AreEqual(typeof(CodeStash_AddinPackage).GUID, Guid.Parse((string)symbol("guidCodeStash_AddinPkg").Attribute("value")));
-            Assert.AreEqual(constant("Constants.GuidList:guidCodeStash_AddinCmdSet"), Guid.Parse((string)symbol("guidCodeStash_AddinCmdSet").Attribute("value")));
+            Assert.AreEqual(constant("Constants.GuidList", "guidCodeStash_AddinCmdSet"), Guid.Parse((string)symbol("guidCodeStash_AddinCmdSet").Attribute("value")));
             foreach (var id in new[] { "SaveSnippetId", "InsertSnippetId", "GotoWebsiteId" })
             {
-                Assert.AreEqual(constant("PkgCmdIDList:" + id), Convert.ToInt32((string)symbol(id).Attribute("value"), 16), id);
+                Assert.AreEqual(constant("PkgCmdIDList", id), Convert.ToInt32((string)symbol(id).Attribute("value"), 16), id);
                 Assert.AreEqual(1, vsct.Descendants().Count(x => x.Name.LocalName == "Button" && (string)x.Attribute("id") == id), id);
             }
         }

@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Text;
 using NUnit.Framework;
 
 namespace CodeStash.WebTests
@@ -76,6 +81,9 @@ namespace CodeStash.WebTests
             StringAssert.Contains("Edited " + unique, page);
             StringAssert.Contains("tags: new" + unique, page);
             StringAssert.DoesNotContain("old" + unique, page);
+
+            me.Post("CodeSnippet/Edit", EditForm(id, "Edited " + unique, ""), "CodeSnippet/Edit?codeSnippetId=" + id);
+            StringAssert.DoesNotContain("tags:", me.Get("CodeSnippet/DisplaySnippetsForAddAndEdit?codeSnippetId=" + id));
         }
 
         [Test]
@@ -112,19 +120,22 @@ namespace CodeStash.WebTests
         }
 
         [Test]
-        public void Delete_all_of_yours_in_a_group_leaves_the_others()
+        public void Delete_one_or_all_of_yours_in_a_group_leaves_the_others_in_it()
         {
             var first = me.AddSnippet("G one " + unique, "Cat" + unique, "Group" + unique, "");
-            me.AddSnippet("G two " + unique, "Cat" + unique, "Group" + unique, "");
+            var second = me.AddSnippet("G two " + unique, "Cat" + unique, "Group" + unique, "");
             other.AddSnippet("G three " + unique, "Cat" + unique, "Group" + unique, "");
-            var groupId = System.Text.RegularExpressions.Regex.Match(me.Get("CodeSnippet/DisplaySnippetsForAddAndEdit?codeSnippetId=" + first), "name=\"groupId\" value=\"([0-9]+)\"").Groups[1].Value;
+            var groupId = int.Parse(System.Text.RegularExpressions.Regex.Match(me.Get("CodeSnippet/DisplaySnippetsForAddAndEdit?codeSnippetId=" + first), "name=\"groupId\" value=\"([0-9]+)\"").Groups[1].Value);
 
-            me.Post("CodeSnippet/DeleteSnippetAndShowRemaining", DeleteForm(first, int.Parse(groupId), true));
+            me.Post("CodeSnippet/DeleteSnippetAndShowRemaining", DeleteForm(second, groupId, false));
+            StringAssert.Contains("group: Group" + unique, me.Get("CodeSnippet/DisplaySnippetsForAddAndEdit?codeSnippetId=" + first));
+            me.Post("CodeSnippet/DeleteSnippetAndShowRemaining", DeleteForm(first, groupId, true));
 
             var page = me.Get("CodeSnippet/DisplaySnippetsForCategory?category=Cat" + unique);
             StringAssert.DoesNotContain("G one", page);
             StringAssert.DoesNotContain("G two", page);
             StringAssert.Contains("G three " + unique, page);
+            StringAssert.Contains("group: Group" + unique, page);
         }
 
         [Test]
@@ -142,18 +153,36 @@ namespace CodeStash.WebTests
         {
             var id = me.AddSnippet("Rate " + unique, "Cat" + unique, "", "");
             var form = new Dictionary<string, string> { { "codeSnippetId", id.ToString() }, { "rating", "4" } };
+            var page = "CodeSnippet/DisplaySnippetsForAddAndEdit?codeSnippetId=" + id;
 
-            StringAssert.Contains("\"TotalRatings\":1,\"AverageRating\":4", me.Post("CodeSnippet/SetRating", form));
-            StringAssert.Contains("already voted", me.Post("CodeSnippet/SetRating", form));
+            StringAssert.DoesNotContain("Success", me.Post("CodeSnippet/SetRating", form));
+            StringAssert.Contains("from 1 to 5", me.Post("CodeSnippet/SetRating", new Dictionary<string, string> { { "codeSnippetId", id.ToString() }, { "rating", "40" } }, page));
+            StringAssert.Contains("\"TotalRatings\":1,\"AverageRating\":4", me.Post("CodeSnippet/SetRating", form, page));
+            StringAssert.Contains("already voted", me.Post("CodeSnippet/SetRating", form, page));
         }
 
         [Test]
         public void Open_code_from_a_web_address()
         {
-            var answer = me.Post("CodeSnippet/OpenFromWeb", new Dictionary<string, string> { { "FileName", SiteClient.Site + "Content/Site.css" }, { "LanguageId", "7" } }, "CodeSnippet/OpenFromWeb");
-            StringAssert.Contains("font-family", answer);
+            // This machine's own public address stands for a web site; its loopback one is refused.
+            var address = NetworkInterface.GetAllNetworkInterfaces().SelectMany(x => x.GetIPProperties().UnicastAddresses).Select(x => x.Address)
+                                          .First(x => x.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(x));
+            var web = new HttpListener();
+            web.Prefixes.Add("http://" + address + ":8301/");
+            web.Start();
+            web.BeginGetContext(result =>
+            {
+                var context = web.EndGetContext(result);
+                var code = Encoding.UTF8.GetBytes("int fromWeb = 1;");
+                context.Response.OutputStream.Write(code, 0, code.Length);
+                context.Response.Close();
+            }, null);
 
-            answer = me.Post("CodeSnippet/OpenFromWeb", new Dictionary<string, string> { { "FileName", "http://127.0.0.1:1/none" }, { "LanguageId", "7" } }, "CodeSnippet/OpenFromWeb");
+            var answer = me.Post("CodeSnippet/OpenFromWeb", new Dictionary<string, string> { { "FileName", "http://" + address + ":8301/code.cs" }, { "LanguageId", "3" } }, "CodeSnippet/OpenFromWeb");
+            web.Stop();
+            StringAssert.Contains("int fromWeb = 1;", answer);
+
+            answer = me.Post("CodeSnippet/OpenFromWeb", new Dictionary<string, string> { { "FileName", SiteClient.Site + "Content/Site.css" }, { "LanguageId", "7" } }, "CodeSnippet/OpenFromWeb");
             StringAssert.Contains("No code could be read", answer);
         }
 

@@ -75,12 +75,12 @@ namespace CodeStash.WebTests
         }
 
         [Test]
-        public void Search_for_a_language_that_does_not_exist_answers_an_error()
+        public void Search_for_a_language_that_does_not_exist_finds_nothing()
         {
             var result = Post<JSONPagesSearchResultCodeSnippet>("Search", new JSONSearchInput("", Email, Password, SearchType.Language, "no such language", 1, 10,
                                                                                               CodeSnippetVisibility.SharedCommunity, new string[0], false, 0));
-            Assert.IsNotNull(result.ErrorMessage);
-            Assert.IsNull(result.PagedMatchedSnippets);
+            Assert.IsNull(result.ErrorMessage);
+            Assert.IsEmpty(result.PagedMatchedSnippets);
         }
 
         private static JSONCodeSnippetAddSingleResult AddSnippet(string unique, string groupName)

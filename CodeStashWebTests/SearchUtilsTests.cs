@@ -60,7 +60,7 @@ namespace CodeStash.WebTests
         [TestCase(CodeSnippetVisibility.SharedCommunity, 4)]
         public void Each_scope_finds_by_tag(CodeSnippetVisibility visibility, int expected)
         {
-            Assert.AreEqual(expected, Search(SearchType.Tag, "unused", visibility, false, tags: new[] { "tag" + unique }).Item1);
+            Assert.AreEqual(expected, Search(SearchType.Tag, null, visibility, false, tags: new[] { "tag" + unique }).Item1);
         }
 
         [TestCase(CodeSnippetVisibility.Personal, 1)]
@@ -89,9 +89,9 @@ namespace CodeStash.WebTests
         }
 
         [Test]
-        public void A_language_that_does_not_exist_throws()
+        public void A_language_that_does_not_exist_finds_nothing()
         {
-            Assert.Throws<InvalidOperationException>(() => Search(SearchType.Language, "no such language", CodeSnippetVisibility.SharedCommunity, false));
+            Assert.AreEqual(0, Search(SearchType.Language, "no such language", CodeSnippetVisibility.SharedCommunity, false).Item1);
         }
 
         private Tuple<int, System.Collections.Generic.List<CodeSnippet>> Search(SearchType searchType, string searchValue, CodeSnippetVisibility visibility,

@@ -340,7 +340,7 @@ namespace CodeStash.Controllers
                 groupingRepository.EnrolInUnitOfWork(unitOfWork);
                 categoryRepository.EnrolInUnitOfWork(unitOfWork);
 
-                var requestedCategory = categoryRepository.FindBy(x => x.CodeCategoryName.Contains(category)).FirstOrDefault();
+                var requestedCategory = categoryRepository.FindBy(x => x.CodeCategoryName == category).FirstOrDefault();
                 if (requestedCategory != null)
                 {
                     loggerService.Info(string.Format("Codesnippet : Attempting to display snippet for category '{0}'", requestedCategory.CodeCategoryName));
@@ -395,7 +395,9 @@ namespace CodeStash.Controllers
                     {
                         DeleteSingleSnippetAndAllTags(c.CodeSnippetId, codeTagRepository, codeSnippetRepository);
                     }
-                    groupingRepository.Remove(groupingRepository.FindBy(x => x.GroupId == groupId).First());
+                    var group = groupingRepository.FindBy(x => x.GroupId == groupId).FirstOrDefault();
+                    if (group != null && !codeSnippetRepository.FindByExp(x => x.GroupId == groupId && x.AspNetMembershipUserId != userId).Any())
+                        groupingRepository.Remove(group);
                     loggerService.Info(string.Format("Codesnippet : Deleting all snippets in groupId: {0}, that belong to current user", groupId));
                 }
                 else
@@ -404,9 +406,10 @@ namespace CodeStash.Controllers
                     if (snippetToDelete != null)
                     {
                         DeleteSingleSnippetAndAllTags(snippetId, codeTagRepository, codeSnippetRepository);
+                        var group = groupingRepository.FindBy(x => x.GroupId == groupId).FirstOrDefault();
+                        if (group != null && !codeSnippetRepository.FindByExp(x => x.GroupId == groupId && x.CodeSnippetId != snippetId).Any())
+                            groupingRepository.Remove(group);
                     }
-                    if (groupId > 0)
-                        groupingRepository.Remove(groupingRepository.FindBy(x => x.GroupId == groupId).First());
                     loggerService.Info(string.Format("Codesnippet : Deleting snippetId : {0}", snippetId));
                 }
                 unitOfWork.Commit();
@@ -478,10 +481,16 @@ namespace CodeStash.Controllers
         #region Voting System - Rating Model
 
         [AcceptVerbs(HttpVerbs.Post)]
+        [Authorize]
+        [ValidateAntiForgeryToken(Salt = "Rating")]
         public JsonResult SetRating(int codeSnippetId, int rating)
         {
             try
             {
+                if (rating < 1 || rating > 5)
+                {
+                    return Json(new JsonRatingResponse { Success = false, Message = "A rating runs from 1 to 5" });
+                }
                 if (!CanUserVote(codeSnippetId, rating))
                 {
                     return Json(new JsonRatingResponse { Success = false, Message = "Sorry, you already voted for this snippet" });
@@ -513,7 +522,7 @@ namespace CodeStash.Controllers
                 }
             }
 
-            cookie = new HttpCookie("Votes");
+            cookie = cookie ?? new HttpCookie("Votes");
             cookie[codeSnippetId.ToString()] = rating.ToString();
             Response.Cookies.Add(cookie);
             return true;
@@ -714,8 +723,8 @@ namespace CodeStash.Controllers
                     {
                         codeTagRepository.Add(new CodeTag(t, codeSnippet.CodeSnippetId));
                     }
-                    unitOfWork.Commit();
                 }
+                unitOfWork.Commit();
             }
 
             return codeSnippet;

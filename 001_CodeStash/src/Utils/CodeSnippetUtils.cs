@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Net;
+using System.Net.Sockets;
 using System.Security.Principal;
 using System.Text;
 using CodeStash.Common.DataAccess.EntityFramework;
@@ -26,12 +28,49 @@ namespace CodeStash.Utils
             return "highlight-default";
         }
 
+        /// <summary>
+        /// The text at a public http or https address. Each address, redirects included, must lie
+        /// outside this machine and the private, link-local and unspecified networks, so the site
+        /// reads nothing that only it can reach.
+        /// </summary>
         public static string ReadContentFromWebUrl(string url)
         {
-            using (var client = new WebClient { Encoding = Encoding.UTF8 })
+            var uri = new Uri(url);
+            for (var redirects = 0; redirects <= MaxRedirects; redirects++)
             {
-                return client.DownloadString(url);
+                if ((uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps) || Dns.GetHostAddresses(uri.DnsSafeHost).Any(IsInternalAddress))
+                {
+                    throw new ArgumentException("Only public http or https addresses are read", "url");
+                }
+                var request = (HttpWebRequest)WebRequest.Create(uri);
+                request.AllowAutoRedirect = false;
+                using (var response = (HttpWebResponse)request.GetResponse())
+                {
+                    var location = response.Headers[HttpResponseHeader.Location];
+                    if ((int)response.StatusCode / 100 != 3 || location == null)
+                    {
+                        using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                        {
+                            return reader.ReadToEnd();
+                        }
+                    }
+                    uri = new Uri(uri, location);
+                }
             }
+            throw new WebException("Too many redirects");
+        }
+
+        private const int MaxRedirects = 50;
+
+        private static bool IsInternalAddress(IPAddress address)
+        {
+            address = address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address;
+            var b = address.GetAddressBytes();
+            if (address.AddressFamily == AddressFamily.InterNetworkV6)
+            {
+                return IPAddress.IsLoopback(address) || address.IsIPv6LinkLocal || address.IsIPv6SiteLocal || (b[0] & 0xfe) == 0xfc || address.Equals(IPAddress.IPv6Any);
+            }
+            return b[0] == 0 || b[0] == 10 || b[0] == 127 || (b[0] == 100 && (b[1] & 0xc0) == 64) || (b[0] == 169 && b[1] == 254) || (b[0] == 172 && (b[1] & 0xf0) == 16) || (b[0] == 192 && b[1] == 168) || b[0] >= 224;
         }
 
         /// <summary>

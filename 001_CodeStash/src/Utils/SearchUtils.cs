@@ -87,7 +87,7 @@ namespace CodeStash.Utils
 
         private static Tuple<int, List<CodeSnippet>> ApplyFilter(IUnitOfWork unitOfWork, IRepository<CodeTag> codeTagRepository, IRepository<Language> languageRepository, IRepository<CodeSnippet> codeSnippetRepository, Func<CodeSnippet, bool> predicate, SearchType searchType, int pageNo, int pageSize, bool takePagingIntoAccount, Guid userId, string[] tags, string searchValue)
         {
-            searchValue = searchValue.ToLower();
+            searchValue = searchValue != null ? searchValue.ToLower() : null;
             Tuple<int, List<CodeSnippet>> returnValue = null;
 
             switch (searchType)
@@ -160,7 +160,7 @@ namespace CodeStash.Utils
             {
                 var codeSnippetsIds = new List<int>();
                 languageRepository.EnrolInUnitOfWork(unitOfWork);
-                var languageId = languageRepository.FindBy(x => x.Language1.ToLower().Contains(searchValue.ToLower())).Select(x => x.LanguageId).First();
+                var languageId = languageRepository.FindBy(x => x.Language1.ToLower().Contains(searchValue.ToLower())).Select(x => x.LanguageId).FirstOrDefault();
                 codeSnippetRepository.EnrolInUnitOfWork(unitOfWork);
                 var firstQuery = codeSnippetRepository.FindBy(x => x.LanguageId == languageId);
 

@@ -327,9 +327,8 @@ namespace Microsoft.CodeStash_Addin
             // Title and description are both required. Whitespace-only text counts as empty.
             isValid = isValid && !string.IsNullOrWhiteSpace(_Description) && !string.IsNullOrWhiteSpace(_Title);
 
-            // After those checks, saving is enabled only while AddGroup is set and NewGroup is
-            // blank.
-            isValid = isValid && AddGroup && string.IsNullOrWhiteSpace(NewGroup);
+            // A new group needs its name.
+            isValid = isValid && !(AddGroup && string.IsNullOrWhiteSpace(NewGroup));
             return isValid;
         }
     }

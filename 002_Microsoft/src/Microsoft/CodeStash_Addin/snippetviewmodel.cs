@@ -278,7 +278,7 @@ namespace Microsoft.CodeStash_Addin
             bool valid = _SelectedLanguage != null && _SelectedLanguage.LanguageId > 0;
             // Text that is only whitespace fails this check just as null or empty text does.
             valid = valid && !string.IsNullOrWhiteSpace(_Description) && !string.IsNullOrWhiteSpace(_Title);
-            valid = valid && AddGroup && string.IsNullOrWhiteSpace(NewGroup);
+            valid = valid && !(AddGroup && string.IsNullOrWhiteSpace(NewGroup));
             return valid;
         }
     }

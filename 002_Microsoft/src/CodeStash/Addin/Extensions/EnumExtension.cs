@@ -34,7 +34,7 @@ namespace CodeStash.Addin.Extensions
                 Type underlyingType = Nullable.GetUnderlyingType(value) ?? value;
 
                 if (!underlyingType.IsEnum)
-                    throw new ArgumentNullException("Type must be for an enumeration");
+                    throw new ArgumentException("Type must be for an enumeration");
 
                 enumType = value;
             }

@@ -172,9 +172,9 @@ namespace CodeStash.Addin.PropertyPage
             txtPassword.Text = login.Password;
             txtToken.Text = login.Token;
             // Token mode is picked whenever no password is stored, so an empty store opens in
-            // token mode. Checking it raises CheckedChanged, which sets the enabled state of the
-            // fields and Save.
-            rdoToken.Checked = string.IsNullOrWhiteSpace(login.Password);
+            // token mode; else password mode. Checking one raises CheckedChanged, which sets the
+            // enabled state of the fields and Save.
+            (string.IsNullOrWhiteSpace(login.Password) ? rdoToken : rdoPassword).Checked = true;
         }
 
         void CheckedChanged(object sender, EventArgs e)

@@ -285,9 +285,9 @@ namespace CodeStash.Addin.ViewModels
                 statusBarService.SetText(Messages.Save);
                 int? groupId = null;
                 String group = Encode(NewGroup);
-                // A selected group overrides the typed NewGroup. Both its id and its description
-                // are sent. With no selection, the id stays null and the typed name is used.
-                if (SelectedGroup != null)
+                // With "An existing group" chosen, the selected group's id and description are
+                // sent. Otherwise the id stays null and the typed name is used.
+                if (ChooseGroup && SelectedGroup != null)
                 {
                     groupId = SelectedGroup.GroupId;
                     group = Encode(SelectedGroup.Description);

@@ -41,7 +41,7 @@ namespace Microsoft.CodeStash_Addin.Extensions
                 Type enumType = Nullable.GetUnderlyingType(value) ?? value;
 
                 if (!enumType.IsEnum)
-                    throw new ArgumentNullException("Type must be for an enumeration");
+                    throw new ArgumentException("Type must be for an enumeration");
 
                 this.enumType = value;
             }
@@ -68,10 +68,10 @@ namespace Microsoft.CodeStash_Addin.Extensions
             if (enumType != this.enumType)
                 name.Add(null);
 
-            foreach (object enumValue in Enum.GetValues(this.enumType))
+            foreach (object enumValue in Enum.GetValues(enumType))
             {
                 string displayLabel = enumValue.ToString();
-                FieldInfo fi = this.enumType.GetField(displayLabel);
+                FieldInfo fi = enumType.GetField(displayLabel);
                 // A DescriptionAttribute on a member replaces its name as the label. Members
                 // without one show their name.
                 object[] attributes = fi.GetCustomAttributes(typeof(DescriptionAttribute), false);

@@ -21,8 +21,8 @@ namespace CodeStash.Addin.Core.Model
         public void Start()
         {
             this.ReadLanguages();
-            // A Timer built without a due time or period stays idle until Change is called on it.
-            this.timer = new Timer(this.TimerCallback);
+            // The groups are read again every 10 minutes.
+            this.timer = new Timer(this.TimerCallback, null, 600000, 600000);
             
             this.ReadData();
         }
@@ -39,8 +39,8 @@ namespace CodeStash.Addin.Core.Model
             this.timer.Change(-1,-1);
             this.ReadData();
             
-            // Start the timer again 10 minutes
-            this.timer.Change(0, 600000);
+            // Start the timer again in 10 minutes
+            this.timer.Change(600000, 600000);
         }
 
         /// <summary>

@@ -395,7 +395,7 @@ namespace CodeStash.Controllers
                     {
                         DeleteSingleSnippetAndAllTags(c.CodeSnippetId, codeTagRepository, codeSnippetRepository);
                     }
-                    var group = groupingRepository.FindBy(x => x.GroupId == groupId).FirstOrDefault();
+                    var group = groupingRepository.FindByExp(x => x.GroupId == groupId).FirstOrDefault();
                     if (group != null && !codeSnippetRepository.FindByExp(x => x.GroupId == groupId && x.AspNetMembershipUserId != userId).Any())
                         groupingRepository.Remove(group);
                     loggerService.Info(string.Format("Codesnippet : Deleting all snippets in groupId: {0}, that belong to current user", groupId));
@@ -406,7 +406,7 @@ namespace CodeStash.Controllers
                     if (snippetToDelete != null)
                     {
                         DeleteSingleSnippetAndAllTags(snippetId, codeTagRepository, codeSnippetRepository);
-                        var group = groupingRepository.FindBy(x => x.GroupId == groupId).FirstOrDefault();
+                        var group = groupingRepository.FindByExp(x => x.GroupId == groupId).FirstOrDefault();
                         if (group != null && !codeSnippetRepository.FindByExp(x => x.GroupId == groupId && x.CodeSnippetId != snippetId).Any())
                             groupingRepository.Remove(group);
                     }
